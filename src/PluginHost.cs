@@ -196,9 +196,8 @@ namespace torneTec.ModelDesk.RoadGenerator.PluginHost
           {
             Plugin.Dispose();
             // Removing inside the foreach is only allowed because of the break right after it;
-            // Remove takes the argument, not the matched Plugin, so if they differ the disposed
-            // plugin can stay in the list.
-            m_AvailablePlugins.Remove(PluginToUnload);
+            // the disposed Plugin is the one removed.
+            m_AvailablePlugins.Remove(Plugin);
             break;
           }
         }

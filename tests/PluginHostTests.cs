@@ -39,6 +39,14 @@ namespace PluginHost.Tests
       return lHost;
     }
 
+    private class FakePlugin : IPluginBasic
+    {
+      public PluginInformation Data { get; set; }
+      public bool Disposed;
+      public bool Initialize(IHost Host) { return true; }
+      public void Dispose() { Disposed = true; }
+    }
+
     [Fact]
     public void SubmitMessageHandsTheMatchingMessageToListeners()
     {
@@ -102,6 +110,19 @@ namespace PluginHost.Tests
       lAllHost.UnloadAllPlugin();
       Assert.Empty(lAllHost.AvailablePlugins);
       Assert.Equal(2, m_Messages.FindAll(lDisposed).Count);
+    }
+
+    [Fact]
+    public void UnloadPluginRemovesThePluginItDisposed()
+    {
+      PluginHost<FakePlugin> lHost = new PluginHost<FakePlugin>();
+      PluginInformation lData = new PluginInformation("Shared");
+      lHost.AvailablePlugins.Add(new FakePlugin { Data = lData });
+      lHost.AvailablePlugins.Add(new FakePlugin { Data = lData });
+
+      lHost.UnloadPlugin(lHost[1]);
+
+      Assert.DoesNotContain(lHost.AvailablePlugins, lPlugin => lPlugin.Disposed);
     }
   }
 }
