@@ -135,7 +135,7 @@ namespace torneTec.ModelDesk.RoadGenerator.PluginHost
               Type lInterface = lType.GetInterface(typeof(T).FullName, true);
               if (lInterface != null)
               {
-                lConcretePlugin = (T)Activator.CreateInstance(lLibrary.GetType(lType.ToString()));
+                lConcretePlugin = (T)Activator.CreateInstance(lType);
                 // A plugin whose Initialize returns false is dropped without Dispose being called.
                 if (lConcretePlugin.Initialize(this))
                 {
